@@ -1,6 +1,5 @@
 using System.Collections;
 using Reseption;
-using UI.Addons;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

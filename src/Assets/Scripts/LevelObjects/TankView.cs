@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace LevelObjects
+{
+    public class TankView : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using System.Data.SqlTypes;
+
+namespace StaticData
+{
+    public class levelup
+    {
+        public SqlInt32 xp;
+        public SqlString name;
+    }
+}

@@ -1,0 +1,7 @@
+namespace UI
+{
+    public class Lobby
+    {
+        public static int SelectedVehicle;
+    }
+}

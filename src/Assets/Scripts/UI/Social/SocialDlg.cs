@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace UI.Social
+{
+    public class SocialDlg : MonoBehaviour
+    {
+    }
+}
