@@ -52,14 +52,10 @@ public static class Program
         Rc.Instance.Login(new GameServer(), args.Length > 0 ? args[0] : "guest");
         SelectCharacterScreen screen = Garage.Build();
         Engine.Run(3);
-        StarterPackBanner banner = UnityEngine.Object.FindObjectsOfType<StarterPackBanner>()[0];
-        Component[] parts = typeof(SelectCharacterScreen).GetFields().Where(f => !f.Name.EndsWith("Pref")).Select(f => f.GetValue(screen)).OfType<Component>().ToArray();
         Console.WriteLine("Player: " + screen.m_playerName.text);
         Console.WriteLine("Level: " + screen.m_levelName.text);
         Console.WriteLine("XP: " + screen.m_xpValue.text + " (fill " + screen.m_xpFill.fillAmount.ToString("0.00") + ")");
         Console.WriteLine("Vehicle: " + UnityEngine.Object.FindObjectsOfType<TankView>().Single().name);
-        Console.WriteLine("Shown: " + string.Join(", ", parts.Where(c => c.gameObject.activeSelf).Select(c => c.name)));
-        Console.WriteLine("Hidden: " + string.Join(", ", parts.Where(c => !c.gameObject.activeSelf).Select(c => c.name)));
-        Console.WriteLine("Starter pack: " + (banner.m_canvasGroup.alpha > 0 ? banner.m_price.text + ", " + banner.m_time.text + " left" : "hidden"));
+        Console.WriteLine("Shown: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == screen.transform && t.gameObject.activeSelf).Select(t => t.name)));
     }
 }

@@ -112,7 +112,7 @@ namespace MMO.Server
         void PushGroup(List<Account> group)
         {
             if (group.Contains(m_clientAccount))
-                m_client.OnGroupChanged(new Group { Members = group.Select(a => new Group.MemberInfo { accountId = a.m_id, ready = a.m_bReady }).ToArray() });
+                m_client.Group = new Group { Members = group.Select(a => new Group.MemberInfo { accountId = a.m_id, ready = a.m_bReady }).ToArray() };
         }
 
         public void BanChat(int channelId, string userName, string message, int hours, int accountId)
@@ -124,7 +124,7 @@ namespace MMO.Server
         {
             Account author = Find(authorName);
             if (author.m_banEnd < DateTime.UtcNow)
-                m_client.OnChatMessage(new Rc2Cl_ChatMessage { m_channelId = channelId, m_accountId = author.m_id, m_userName = author.m_name, m_text = text });
+                m_client.NotReadedMessages.Add(new Rc2Cl_ChatMessage { m_channelId = channelId, m_accountId = author.m_id, m_userName = author.m_name, m_text = text });
         }
     }
 }

@@ -59,7 +59,6 @@ namespace UnityEngine
     public class GameObject : Object
     {
         internal List<Component> m_components = new List<Component>();
-        bool m_bActive = true;
 
         public GameObject(string name)
         {
@@ -69,12 +68,12 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return (Transform)m_components[0]; } }
-        public bool activeSelf { get { return m_bActive; } }
-        public bool activeInHierarchy { get { return m_bActive && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+        public bool activeSelf { get; private set; } = true;
+        public bool activeInHierarchy { get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
         public void SetActive(bool value)
         {
-            m_bActive = value;
+            activeSelf = value;
         }
 
         public T AddComponent<T>() where T : Component
@@ -96,11 +95,6 @@ namespace UnityEngine
             return c;
         }
 
-        public T GetComponent<T>()
-        {
-            return m_components.OfType<T>().FirstOrDefault();
-        }
-
         public Component GetComponent(Type type)
         {
             return m_components.FirstOrDefault(type.IsInstanceOfType);
@@ -114,7 +108,7 @@ namespace UnityEngine
 
         public T GetComponent<T>()
         {
-            return gameObject.GetComponent<T>();
+            return gameObject.m_components.OfType<T>().FirstOrDefault();
         }
     }
 
@@ -217,8 +211,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            s_objects.ForEach(o => o.m_bDestroyed = true);
-            s_objects.ForEach(o => o.m_components.ForEach(c => c.m_bDestroyed = true));
+            s_objects.ForEach(o => Object.Destroy(o));
             s_objects.Clear();
             s_iFrame = 0;
             Time.time = 0;
@@ -233,7 +226,6 @@ namespace UnityEngine
         }
     }
 
-    [AttributeUsage(AttributeTargets.Class)]
     public class RequireComponent : Attribute
     {
         internal Type m_type;

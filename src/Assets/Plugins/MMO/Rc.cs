@@ -47,20 +47,10 @@ namespace MMO.Client.Unity.Reseption
             Server.BanChat(channelId, userName, message, hours, accountId);
         }
 
-        public void OnGroupChanged(Group group)
-        {
-            Group = group;
-        }
-
         public void OnGroupStateChanged(Rc2Cl_ChangeGroupState data)
         {
             if (OnChangeGroupState != null)
                 OnChangeGroupState(data);
-        }
-
-        public void OnChatMessage(Rc2Cl_ChatMessage message)
-        {
-            NotReadedMessages.Add(message);
         }
     }
 }
