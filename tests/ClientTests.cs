@@ -2,6 +2,7 @@ using MMO.Common.Operations;
 using UI;
 using UI.Social.Chat;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 
@@ -19,6 +20,10 @@ public class ClientTests : GarageTest
         Engine.Run(0.5f);
         Assert.Same(normal, image.sprite);
 
+        Advertisement.isSupported = false;
+        screen.m_showAds.OnAddWatchRevardedVideo();
+        Advertisement.isSupported = true;
+        Assert.Equal(0, Core.Game.Instance.Gift);
         screen.m_showAds.GetComponent<Button>().onClick.Invoke();
         Assert.Equal(50, Core.Game.Instance.Gift);
         Assert.False(Shown(screen.m_showAds));

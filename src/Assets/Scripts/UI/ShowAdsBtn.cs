@@ -48,7 +48,6 @@ namespace UI
 
         public void OnAddWatchRevardedVideo()
         {
-            Cl2Rc_FinishRevardedAds.SendRequest(RcClient.Instance.Rc, Token, Rc_OnFinishRevardedAds);
             if (Advertisement.isSupported)
             {
                 if (Advertisement.IsReady("rewardedVideo"))
@@ -58,6 +57,7 @@ namespace UI
                     {
                         if (sr == ShowResult.Finished)
                         {
+                            Cl2Rc_FinishRevardedAds.SendRequest(RcClient.Instance.Rc, Token, Rc_OnFinishRevardedAds);
                             gameObject.SetActive(false);
                         }
                     };
