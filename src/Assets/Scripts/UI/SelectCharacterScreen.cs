@@ -86,7 +86,7 @@ namespace UI
 
         public void OnOpenArsenal()
         {
-            bool bRequireFbSharing = TrueApi.Core.Instance.GetCfgInt("need.share.fb", 1) == 0 ? false : true;
+            bool bRequireFbSharing = TrueApi.Core.Instance.GetCfgInt("need.share.fb", 1) != 0;
             if (bRequireFbSharing && PlayerPrefs.GetInt("shared_social", 0) == 0)
             {
                 OnPressShareFb();
@@ -196,7 +196,7 @@ namespace UI
                         continue;
                     if (p.accountId != RcClient.Instance.Rc.AccountId)
                         continue;
-                    if (p.ready == true)
+                    if (p.ready)
                         Cl2Rc_GroupAction.SendRequest(RcClient.Instance.Rc, MMO.Common.Operations.EGroupAction.eNotReady);
                     else
                         Cl2Rc_GroupAction.SendRequest(RcClient.Instance.Rc, MMO.Common.Operations.EGroupAction.eReady);
@@ -244,7 +244,7 @@ namespace UI
                 {
                     if (p == null)
                         continue;
-                    if (p.ready == true)
+                    if (p.ready)
                         haveAlreadyReady = true;
                     total++;
                 }
@@ -281,7 +281,7 @@ namespace UI
 
         IEnumerator Start()
         {
-            bool bRequireFbSharing = TrueApi.Core.Instance.GetCfgInt("need.share.fb",1) == 0 ? false : true;
+            bool bRequireFbSharing = TrueApi.Core.Instance.GetCfgInt("need.share.fb",1) != 0;
             if (!bRequireFbSharing || PlayerPrefs.GetInt("shared_social", 0) == 1)
             {
                 m_sharedBtn.gameObject.SetActive(false);

@@ -26,7 +26,7 @@ namespace UI
         void OnCompeteBuy(MMO.Common.IOperationHandler handler)
         {
             MMO.Client.Unity.Operations.Cl2Sv_BuyGolds.Handler h = handler as MMO.Client.Unity.Operations.Cl2Sv_BuyGolds.Handler;
-            if (h != null && h.Response.m_bSuccess == true)
+            if (h != null && h.Response.m_bSuccess)
             {
                 m_root.SelectedVehicle = h.Response.m_iVehicleId;
                 m_root.ChangePreviewTank(m_root.SelectedVehicle);

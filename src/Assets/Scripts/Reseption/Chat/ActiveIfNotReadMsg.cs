@@ -16,7 +16,7 @@ namespace UI.Social.Chat
 
         void OnUpdate()
         {
-            m_content.gameObject.SetActive(RcClient.Instance.Rc.NotReadedMessages.Count > 0 ? true : false);
+            m_content.gameObject.SetActive(RcClient.Instance.Rc.NotReadedMessages.Count > 0);
         }
     }
 }
