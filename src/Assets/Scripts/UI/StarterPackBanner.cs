@@ -116,7 +116,7 @@ namespace UI
                         m_canvasGroup.alpha = 0.0f;
                         m_canvasGroup.blocksRaycasts = false;
                         m_canvasGroup.interactable = false;
-                        break; ;
+                        break;
                     }
                     m_time.text = Time2Str(s_promoTime - (Reseption.RcClient.Instance.Rc.AccountCreateSecondsTime + timeDiff));
                 }
@@ -127,7 +127,7 @@ namespace UI
                         m_canvasGroup.alpha = 0.0f;
                         m_canvasGroup.blocksRaycasts = false;
                         m_canvasGroup.interactable = false;
-                        break; ;
+                        break;
                     }
                     m_time.text = Time2Str(s_promoTime*2 - (Reseption.RcClient.Instance.Rc.AccountCreateSecondsTime + timeDiff));
                 }

@@ -8,7 +8,7 @@ namespace UI
 
         public void OnMouseDown()
         {
-            onClick.Invoke();;
+            onClick.Invoke();
         }
     }
 }
