@@ -238,7 +238,6 @@ namespace UI
                 if (!isLeader)
                     return;
 
-                int total = 0;
                 bool haveAlreadyReady = false;
                 foreach (var p in members)
                 {
@@ -246,7 +245,6 @@ namespace UI
                         continue;
                     if (p.ready)
                         haveAlreadyReady = true;
-                    total++;
                 }
 
                 if (haveAlreadyReady)
