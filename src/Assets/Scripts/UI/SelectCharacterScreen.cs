@@ -349,7 +349,7 @@ namespace UI
             iRcXp = iRcXp >= iXpMax ? iXpMax : iRcXp;
 
             m_xpValue.text = iRcXp.ToString() + " / "+ iXpMax.ToString();
-            m_xpFill.fillAmount = (float)(iRcXp - iNeedXp) / (float)(iXpMax - iNeedXp);
+            m_xpFill.fillAmount = (float)(iRcXp - iNeedXp) / (iXpMax - iNeedXp);
             m_levelName.text = StaticDb.Instance.levelup[iXpId].name.Value;
         }
 
