@@ -19,11 +19,11 @@ namespace UI
 
         public void OnPressBuy()
         {
-            m_inapp.onOperationComplete += OnCompeteBuy;
+            m_inapp.onOperationComplete += OnCompleteBuy;
             m_inapp.TryBuy(m_productName);
         }
 
-        void OnCompeteBuy(MMO.Common.IOperationHandler handler)
+        void OnCompleteBuy(MMO.Common.IOperationHandler handler)
         {
             MMO.Client.Unity.Operations.Cl2Sv_BuyGolds.Handler h = handler as MMO.Client.Unity.Operations.Cl2Sv_BuyGolds.Handler;
             if (h != null && h.Response.m_bSuccess)
