@@ -104,7 +104,7 @@ namespace UI
             PlayerPrefs.SetInt("shared_social", 1);
             PlayerPrefs.Save();
             UM_ShareUtility.FacebookShare("https://play.google.com/store/apps/details?id=com.example.ClashOfTanks");
-            StartCoroutine(WaitUplock());
+            StartCoroutine(WaitUnlock());
             Fabric.Answers.Answers.LogShare("fb", null, null, null, null);
         }
 
@@ -113,7 +113,7 @@ namespace UI
             m_socialDlg.gameObject.SetActive(true);
         }
 
-		IEnumerator WaitUplock()
+		IEnumerator WaitUnlock()
 		{
 			yield return new WaitForSeconds(5.0f);
 			m_sharedBtn.gameObject.SetActive(false);
